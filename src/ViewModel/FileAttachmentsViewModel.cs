@@ -1,5 +1,4 @@
 using FeedbackApp.Helper;
-using FeedbackApp.Model;
 using FeedbackApp.Services;
 using System;
 using System.Collections.Generic;
