@@ -31,6 +31,11 @@ namespace FeedbackApp.Tests
             RunClosingForms(() => viewModel.AddAttachmentsCommand.Execute(null));
             Assert.Equal(new[] { "c.bin", "b.bin" }, viewModel.Attachments);
             Assert.Equal(1, _closedForms);
+
+            provider.Picked = new[] { MakeFile(Directory.CreateDirectory(Path.Combine(folder, "other")).FullName, "c.bin", 1000) };
+            viewModel.AddAttachmentsCommand.Execute(null);
+            viewModel.RemoveAttachmentCommand.Execute("c.bin");
+            Assert.Equal(new[] { "b.bin" }, viewModel.Attachments);
             Directory.Delete(folder, true);
         }
 

@@ -70,10 +70,13 @@ namespace FeedbackApp.ViewModel
                 if(attachment != null)
                 {
                     // The size is summed before removal, and every tracked file with this name
-                    // counts toward it.
+                    // counts toward it, so every list entry of this name goes as well.
                     var removedSize = AttachmentsInfo.Where(x => x.Name.Equals(attachment)).Sum(x => x.Length);
                     AttachmentsInfo.RemoveAll(x => x.Name.Equals(attachment));
-                    Attachments.Remove(attachment);
+                    foreach (var name in Attachments.Where(x => x == attachment).ToList())
+                    {
+                        Attachments.Remove(name);
+                    }
                     maxAttachmentsSizeAllowed -= removedSize;
                 }
             }
