@@ -14,10 +14,9 @@ namespace FeedbackApp.ViewModel
     {
         private IAttachmentsProviderService _attachmentsProviderService;
         /// <summary>
-        /// Despite its name, this holds the running total in bytes of accepted attachments, not a
-        /// limit.
+        /// The running total in bytes of accepted attachments.
         /// </summary>
-        private double maxAttachmentsSizeAllowed;
+        private double totalAttachmentsSize;
 
         public FileAttachmentsViewModel(IAttachmentsProviderService attachmentsProviderService)
         {
@@ -44,7 +43,7 @@ namespace FeedbackApp.ViewModel
                 if(IsValidAttachment(attachment,fileInfo)) {
                     AttachmentsInfo.Add(fileInfo);
                     Attachments.Add(fileInfo.Name);
-                    maxAttachmentsSizeAllowed += fileInfo.Length;
+                    totalAttachmentsSize += fileInfo.Length;
                 }
             }
         }
@@ -53,7 +52,7 @@ namespace FeedbackApp.ViewModel
         {
             // The limit is 20,000,000 bytes and inclusive. With 15,000,000 held, a 5,000,000-byte
             // file is accepted and a 6,000,000-byte file is refused.
-            if(maxAttachmentsSizeAllowed + fileInfo.Length > 20000000 || fileInfo.Length > 20000000)
+            if(totalAttachmentsSize + fileInfo.Length > 20000000 || fileInfo.Length > 20000000)
             {
                 System.Windows.Forms.MessageBox.Show(FeedbackApp.Properties.Resources.InvalidAttachmentText, FeedbackApp.Properties.Resources.ErrorHeading);
                 return false;
@@ -77,7 +76,7 @@ namespace FeedbackApp.ViewModel
                     {
                         Attachments.Remove(name);
                     }
-                    maxAttachmentsSizeAllowed -= removedSize;
+                    totalAttachmentsSize -= removedSize;
                 }
             }
         }
